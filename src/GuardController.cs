@@ -116,14 +116,17 @@ public class GuardController : Mover
                 // behaviour based on alertness
                 if (alertness < 30)
                 {
-                    // Between 30 and 45 the guard neither patrols nor chases, so it holds still at
-                    // that alertness.
+                    // Between 30 and 45 the guard neither patrols nor chases, but looks around.
                     if (nodes.Length > 0)
                         NodeFollow();
                 }
                 else if (alertness >= 45f)
                 {
                     Chase();
+                }
+                else
+                {
+                    LookAround();
                 }
 
                 // record step

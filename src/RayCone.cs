@@ -36,8 +36,7 @@ public class RayCone : MonoBehaviour {
         mesh.Clear();
         verts[0] = Vector3.zero;
         float f = -spread;
-        // Dividing by 29 rather than 28 makes the last ray stop one step short of +spread.
-        float o = (2.0f*spread)/29.0f;
+        float o = (2.0f*spread)/28.0f;
 
         for (int i = 1; i < 30; i ++)
         {
