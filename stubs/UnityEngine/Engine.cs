@@ -147,7 +147,7 @@ namespace UnityEngine
             Time.time += step;
         }
 
-        internal static IEnumerable<T> Live<T>() where T : Component
+        internal static List<T> Live<T>() where T : Component
         {
             return live.Where(g => !g.destroyed).SelectMany(g => g.components.OfType<T>()).ToList();
         }
@@ -185,7 +185,7 @@ namespace UnityEngine
             {
                 r.position += r.velocity * step;
             }
-            List<Collider> colliders = Live<Collider>().ToList();
+            List<Collider> colliders = Live<Collider>();
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Count; i++)
             {
