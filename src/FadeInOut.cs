@@ -137,8 +137,8 @@ public class FadeInOut : MonoBehaviour {
     }
     public static void LoadLevel(int i)
     {
-        // Unlike the other entry points this does not check fading, so it can start a second fade
-        // coroutine during a fade.
+        if (fading)
+            return;
         if (Application.levelCount >= i + 1 )
         {
             instance.StartCoroutine(instance.Fade(0.5f, Color.black, i));

@@ -40,8 +40,9 @@ public class SceneTests
         Assert.True(FadeInOut.fading);
         Play.Near(new Vector3(0f, 1f, 0f), Play.Get("Player").position);
         Play.Near(guard, Play.Get("Guard").position);
-        // a second request during the fade is ignored
+        // further requests during the fade are ignored
         FadeInOut.NextLevel();
+        FadeInOut.LoadLevel(0);
         Play.Settle();
         Assert.Equal(1, Application.loadedLevel);
         Play.Near(new Vector3(0f, 1f, 0f), Play.Get("Player").position);
