@@ -162,12 +162,9 @@ public class PlayerController : Mover {
                             accetedoffset = 0;
                         }
 
-                        // effectively redundant secondary variable
-                        float offset = accetedoffset;
-
                         // fire bullet
-                        GameObject fired = Instantiate(projectile) as GameObject;
-                        fired.GetComponent<Rigidbody>().AddForce(Quaternion.Euler(0f, offset, 0f) * this.transform.forward * 1000f);
+                        GameObject fired = Instantiate(projectile);
+                        fired.GetComponent<Rigidbody>().AddForce(Quaternion.Euler(0f, accetedoffset, 0f) * this.transform.forward * 1000f);
                         // The projectile is placed 1 unit in front of the player after the force
                         // is applied.
                         fired.transform.position = transform.TransformPoint(0f, 0f, 1f);
