@@ -142,14 +142,14 @@ public class PlayerController : Mover {
                         RaycastHit hit;
                         bool guardfound = false;
                         int iterator = 5;
-                        float accetedoffset = 0;
+                        float acceptedoffset = 0;
                         // The offsets tried are +10, +5, 0, -5 and -10 degrees, and the first ray
                         // that hits a guard within 15 units sets the angle.
                         while (!guardfound && iterator > 0)
                         {
                             // step 5 degrees each iteration
-                            accetedoffset = (iterator - 3) * 5;
-                            if (Physics.Raycast(this.transform.position, Quaternion.Euler(0f, accetedoffset, 0f) * this.transform.forward, out hit, 15f) && hit.collider.tag == "Guard")
+                            acceptedoffset = (iterator - 3) * 5;
+                            if (Physics.Raycast(this.transform.position, Quaternion.Euler(0f, acceptedoffset, 0f) * this.transform.forward, out hit, 15f) && hit.collider.tag == "Guard")
                             {
                                 guardfound = true;
                             }
@@ -159,12 +159,12 @@ public class PlayerController : Mover {
                         // With no guard found the shot goes straight ahead.
                         if (!guardfound)
                         {
-                            accetedoffset = 0;
+                            acceptedoffset = 0;
                         }
 
                         // fire bullet
                         GameObject fired = Instantiate(projectile);
-                        fired.GetComponent<Rigidbody>().AddForce(Quaternion.Euler(0f, accetedoffset, 0f) * this.transform.forward * 1000f);
+                        fired.GetComponent<Rigidbody>().AddForce(Quaternion.Euler(0f, acceptedoffset, 0f) * this.transform.forward * 1000f);
                         // The projectile is placed 1 unit in front of the player after the force
                         // is applied.
                         fired.transform.position = transform.TransformPoint(0f, 0f, 1f);
