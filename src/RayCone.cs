@@ -38,7 +38,7 @@ public class RayCone : MonoBehaviour {
         float f = -spread;
         float o = (2.0f*spread)/28.0f;
 
-        for (int i = 1; i < 30; i ++)
+        for (int i = 1; i < verts.Length; i ++)
         {
             RaycastHit hit;
             Vector3 point;
@@ -54,7 +54,7 @@ public class RayCone : MonoBehaviour {
             f += o;
         }
 
-        for (int i = 0; i < 84; i += 3)
+        for (int i = 0; i < tris.Length; i += 3)
         {
             tris[i] = 0;
             tris[i + 1] = i / 3 + 1;
